@@ -17,7 +17,7 @@ public sealed class UiSampleMod : Mod
     private string _name = "Kiln";
     private int _frames;
     private double _fps;
-    private double _acc;
+    private double _elapsed;
     private int _clicks;
 
     public override void OnLoad()
@@ -31,12 +31,12 @@ public sealed class UiSampleMod : Mod
         Ui.Frame += ui =>
         {
             _frames++;
-            _acc += ui.DeltaSeconds;
-            if (_acc >= 1.0)
+            _elapsed += ui.DeltaSeconds;
+            if (_elapsed >= 1.0)
             {
-                _fps = _frames / _acc;
+                _fps = _frames / _elapsed;
                 _frames = 0;
-                _acc = 0;
+                _elapsed = 0;
             }
         };
 
